@@ -51,6 +51,9 @@ public class GrapejuiceTests
         Assert.Equal(["artificer", "gourmand", "gourmet", "mycat", "rivulet", "saint", "spear"], Rolls());
         GJOptions.ModdedOnly.Value = true;
         Assert.Equal(["gourmet", "mycat"], Rolls());
+        Grape.ManualAddedScreen.Clear();
+        SlugBaseCharacter.Registry.Clear();
+        Assert.Equal(["grape"], Rolls());
     }
 
     static SortedSet<string> Rolls()

@@ -143,6 +143,8 @@ class Plugin : BaseUnityPlugin
         Logger.LogInfo($"Logged {States} SlugBasers!");
         Debug.Log($"[Grapejuice]: Logged {States} SlugBasers!");
 
+        if (allpossibletypes.Length == 0) { allpossibletypes = new string[] { "grape" }; } //No intros left, so the logo shows, as in the options.
+
         string roll = allpossibletypes[UnityEngine.Random.Range(0, allpossibletypes.Length)];
 
         Grape.chosenRoll = roll;

@@ -32,11 +32,11 @@ namespace Grapejuice
             //Make checkboxes
             var modded = new OpCheckBox(GJOptions.ModdedOnly, new Vector2(15f, 530f)); //Defines the checkbox and ties it to the config option
             var logo = new OpCheckBox(GJOptions.GrapejuiceLogo, new Vector2(15f, 490f)); //Defines the checkbox and ties it to the config option
-            var coolstuff = new OpLabel(45f,490f,BPTranslate("Allow Grapejuice Logo"))
+            var logoLabel = new OpLabel(45f,490f,BPTranslate("Allow Grapejuice Logo"))
             {
                 bumpBehav = logo.bumpBehav
             };
-            coolstuff.description = BPTranslate("Toggle if you want the grapejuice logo to show up, disable if you want a even higher chance of another mods custom intro.");
+            logoLabel.description = BPTranslate("Toggle if you want the grapejuice logo to show up, disable if you want a even higher chance of another mods custom intro.");
 
             int customIntros = 0;
             if(Grape.ManualAddedScreen is not null){
@@ -83,11 +83,11 @@ namespace Grapejuice
                 GJOptions.GrapejuiceLogo.Value = true;
                 logo.greyedOut = true;
                 logo.value = "true";
-                coolstuff = new OpLabel(45f, 490f, BPTranslate("Allow Grapejuice Logo"))
+                logoLabel = new OpLabel(45f, 490f, BPTranslate("Allow Grapejuice Logo"))
                 {
                     bumpBehav = logo.bumpBehav
                 };
-                coolstuff.description = BPTranslate("There's no custom Intros, and Grapejuice needs atleast one custom intro to function, thanks Wren.");
+                logoLabel.description = BPTranslate("There's no custom Intros, and Grapejuice needs atleast one custom intro to function, thanks Wren.");
 
 
             }
@@ -100,7 +100,7 @@ namespace Grapejuice
                 }
                 });
 
-            Tabs[0].AddItems(new UIelement[]{ logo, coolstuff });
+            Tabs[0].AddItems(new UIelement[]{ logo, logoLabel });
 
         }
     }

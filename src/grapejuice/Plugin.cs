@@ -103,7 +103,7 @@ class Plugin : BaseUnityPlugin
         }
         Debug.Log("[Grapejuice] Finished with the Manual screens");
 
-        int States = 0;
+        int slugBaseIntros = 0;
 
         if (SlugBaseCharacter.Registry is not null)
         {
@@ -120,9 +120,9 @@ class Plugin : BaseUnityPlugin
                             {
                                 if (enableintro) //If this is false any results wont really matter.
                                 {
-                                    ++States;
+                                    ++slugBaseIntros;
                                     Array.Resize(ref allpossibletypes, allpossibletypes.Length + 1);
-                                    allpossibletypes[allpossibletypes.Length - 1] = (sb.Name.value).ToLower();
+                                    allpossibletypes[allpossibletypes.Length - 1] = sb.Name.value.ToLower();
 
                                     Logger.LogInfo($"Logged Character ({sb.DisplayName}) into possible intro images!");
                                     Debug.Log($"[Grapejuice]: Logged Character ({sb.DisplayName}) into possible intro images!");
@@ -140,8 +140,8 @@ class Plugin : BaseUnityPlugin
 
         }
         
-        Logger.LogInfo($"Logged {States} SlugBasers!");
-        Debug.Log($"[Grapejuice]: Logged {States} SlugBasers!");
+        Logger.LogInfo($"Logged {slugBaseIntros} SlugBasers!");
+        Debug.Log($"[Grapejuice]: Logged {slugBaseIntros} SlugBasers!");
 
         if (allpossibletypes.Length == 0) { allpossibletypes = new string[] { "grape" }; } //No intros left, so the logo shows, as in the options.
 
